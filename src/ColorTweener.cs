@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace gartaren.eleven.ludo
+{
+public class ColorTweener : MonoBehaviour
+{
+}
+}

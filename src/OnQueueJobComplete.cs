@@ -1,0 +1,4 @@
+namespace gartaren.eleven.ludo
+{
+public delegate void OnQueueJobComplete ();
+}
