@@ -664,15 +664,15 @@ public class BoardManager : MonoBehaviour
 		}
 
 		/// <summary>
-		/// Turns off every roll button and, offline, every piece collider. Online, colliders are
-		/// left to the networked turn logic.
+		/// Turns off every roll button and, offline once a game has started, every piece collider.
+		/// Online, colliders are left to the networked turn logic.
 		/// </summary>
 		public void DisableRollButtonChanges ()
 		{
 				for (int i = 0; i < 4; i++) {
 						rollButton [i].enabled = false;
 						rollButton [i].tweenTarget = null;
-						if (!_gameManager.IsOnlineMultiplayer ()) {
+						if (!_gameManager.IsOnlineMultiplayer () && gameStarted) {
 								if (bluePieces [i] != null)
 										bluePieces [i].pieceCollider.enabled = false;
 								if (redPieces [i] != null)
