@@ -79,7 +79,7 @@ public class BoardManager : MonoBehaviour
 		public bool isRolling = false;
 		public bool waitForRollToComplete = false;
 
-		Vector3 zeroVect = new Vector3 (0, -263.5F, 0);
+		Vector3 turnIndicatorPosition = new Vector3 (0, -263.5F, 0);
 		Vector3 animateTo = new Vector3 (-20F, 0, 0);
 		Vector3 forward = new Vector3 (-10F, 0, 0);
 		Vector3 backward = new Vector3 (10F, 0, 0);
@@ -138,10 +138,10 @@ public class BoardManager : MonoBehaviour
 		void LocalizeBoard ()
 		{
 
-				Vector2[] shiftTypes = new Vector2[4];
+				Vector2[] profilePositions = new Vector2[4];
 
 				for (int i = 0; i < 4; i++)
-						shiftTypes [i] = _gameManager._screenManager._profile.playerProfileObjects [i].transform.position;
+						profilePositions [i] = _gameManager._screenManager._profile.playerProfileObjects [i].transform.position;
 
 				if (_gameManager.PlayerTeam == GameRules.Team.Red) {
 						board.localRotation = Quaternion.Euler (new Vector3 (0, 0, 90));
@@ -153,10 +153,10 @@ public class BoardManager : MonoBehaviour
 						// rotation. This is skipped after ResetGame, because they were already
 						// moved in the first game and moving them again would shift them twice.
 						if (!isResetGame) {
-								_gameManager._screenManager._profile.playerProfileObjects [1].transform.position = shiftTypes [0];
-								_gameManager._screenManager._profile.playerProfileObjects [2].transform.position = shiftTypes [1];
-								_gameManager._screenManager._profile.playerProfileObjects [3].transform.position = shiftTypes [2];
-								_gameManager._screenManager._profile.playerProfileObjects [0].transform.position = shiftTypes [3];
+								_gameManager._screenManager._profile.playerProfileObjects [1].transform.position = profilePositions [0];
+								_gameManager._screenManager._profile.playerProfileObjects [2].transform.position = profilePositions [1];
+								_gameManager._screenManager._profile.playerProfileObjects [3].transform.position = profilePositions [2];
+								_gameManager._screenManager._profile.playerProfileObjects [0].transform.position = profilePositions [3];
 						}	
 						_gameManager._screenManager._profile.rollButtons [1].transform.parent.localPosition = new Vector2 (40f, 0.8f);
 						_gameManager._screenManager._profile.playerDPs [1].transform.parent.parent.localPosition = new Vector2 (-40f, 3.3f);
@@ -185,10 +185,10 @@ public class BoardManager : MonoBehaviour
 								regionBases [i].transform.localRotation = Quaternion.Euler (new Vector3 (0, 0, 180));
 						}
 						if (!isResetGame) {
-								_gameManager._screenManager._profile.playerProfileObjects [2].transform.position = shiftTypes [0];
-								_gameManager._screenManager._profile.playerProfileObjects [3].transform.position = shiftTypes [1];
-								_gameManager._screenManager._profile.playerProfileObjects [0].transform.position = shiftTypes [2];
-								_gameManager._screenManager._profile.playerProfileObjects [1].transform.position = shiftTypes [3];
+								_gameManager._screenManager._profile.playerProfileObjects [2].transform.position = profilePositions [0];
+								_gameManager._screenManager._profile.playerProfileObjects [3].transform.position = profilePositions [1];
+								_gameManager._screenManager._profile.playerProfileObjects [0].transform.position = profilePositions [2];
+								_gameManager._screenManager._profile.playerProfileObjects [1].transform.position = profilePositions [3];
 						}
 
 						_gameManager._screenManager._profile.rollButtons [2].transform.parent.localPosition = new Vector2 (65f, 0.8f);
@@ -214,10 +214,10 @@ public class BoardManager : MonoBehaviour
 								regionBases [i].transform.localRotation = Quaternion.Euler (new Vector3 (0, 0, 90));
 						}
 						if (!isResetGame) {
-								_gameManager._screenManager._profile.playerProfileObjects [3].transform.position = shiftTypes [0];
-								_gameManager._screenManager._profile.playerProfileObjects [0].transform.position = shiftTypes [1];
-								_gameManager._screenManager._profile.playerProfileObjects [1].transform.position = shiftTypes [2];
-								_gameManager._screenManager._profile.playerProfileObjects [2].transform.position = shiftTypes [3];
+								_gameManager._screenManager._profile.playerProfileObjects [3].transform.position = profilePositions [0];
+								_gameManager._screenManager._profile.playerProfileObjects [0].transform.position = profilePositions [1];
+								_gameManager._screenManager._profile.playerProfileObjects [1].transform.position = profilePositions [2];
+								_gameManager._screenManager._profile.playerProfileObjects [2].transform.position = profilePositions [3];
 						}
 
 						_gameManager._screenManager._profile.rollButtons [3].transform.parent.localPosition = new Vector2 (65f, 0.8f);
@@ -303,8 +303,8 @@ public class BoardManager : MonoBehaviour
 				UIGrid regionGrid = regionGrids [regionIndex];
 				Color regionTileColor = regionColors [regionIndex];
 
-				Quaternion eightE = Quaternion.Euler (new Vector3 (0, 0, 90));
-				Quaternion eightW = Quaternion.Euler (new Vector3 (0, 0, -90));
+				Quaternion turnLeft = Quaternion.Euler (new Vector3 (0, 0, 90));
+				Quaternion turnRight = Quaternion.Euler (new Vector3 (0, 0, -90));
 
 				for (int i = 0; i < 24; i++) {
 						int tIndex = regionIndex * 24 + i;
@@ -317,9 +317,9 @@ public class BoardManager : MonoBehaviour
 						// Regions 1 and 3 lie on the sides of the cross, so their tiles turn by
 						// +90 and -90 degrees.
 						if (regionIndex == 1)
-								tileTransforms [tIndex].localRotation = eightE;
+								tileTransforms [tIndex].localRotation = turnLeft;
 						else if (regionIndex == 3)
-								tileTransforms [tIndex].localRotation = eightW;
+								tileTransforms [tIndex].localRotation = turnRight;
 				}
 
 				// Each tile has three NGUI depth layers. The base depth changes with the view so
@@ -745,7 +745,7 @@ public class BoardManager : MonoBehaviour
 						if (_gameManager.IsVs2 ())
 								turnIndicator.transform.localPosition = new Vector3 (116F, -263.5F, 0F);
 						else
-								turnIndicator.transform.localPosition = zeroVect;
+								turnIndicator.transform.localPosition = turnIndicatorPosition;
 				}
 				// Offline, the current team's pieces become clickable. Online, colliders are left
 				// untouched here.
