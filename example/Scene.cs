@@ -39,7 +39,7 @@ public static class Scene
 				board.homeAnimation = Add<GAFMovieClip> ("HomeAnimation", root);
 				board.diceFaces = new Sprite[6];
 				for (int i = 0; i < 6; i++)
-						board.diceFaces [i] = new Sprite { name = string.Empty + (i + 1) };
+						board.diceFaces [i] = new Sprite { name = (i + 1).ToString () };
 
 				GameObject tile = new GameObject ("Tile");
 				TileManager tileManager = tile.AddComponent<TileManager> ();

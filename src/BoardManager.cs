@@ -75,7 +75,7 @@ public class BoardManager : MonoBehaviour
 		Color colorWhite = Color.white;
 		Color colorGrey = Color.grey;
 
-		public GAF.Core.GAFMovieClip homeAnimation;
+		public GAFMovieClip homeAnimation;
 		public bool isRolling = false;
 		public bool waitForRollToComplete = false;
 
@@ -301,7 +301,6 @@ public class BoardManager : MonoBehaviour
 
 				GameObject regionObject = regions [regionIndex];
 				UIGrid regionGrid = regionGrids [regionIndex];
-				Color regionTileColor = regionColors [regionIndex];
 
 				Quaternion turnLeft = Quaternion.Euler (new Vector3 (0, 0, 90));
 				Quaternion turnRight = Quaternion.Euler (new Vector3 (0, 0, -90));
@@ -311,8 +310,8 @@ public class BoardManager : MonoBehaviour
 						tileObjects [tIndex] = NGUITools.AddChild (regionObject, tilePrefab);
 						tiles [tIndex] = tileObjects [tIndex].GetComponent<TileManager> ();
 						tileTransforms [tIndex] = tileObjects [tIndex].transform;
-						tiles [tIndex].tileLabel.text = string.Empty + tIndex;
-						tileObjects [tIndex].name = (string.Empty + tIndex);
+						tiles [tIndex].tileLabel.text = tIndex.ToString ();
+						tileObjects [tIndex].name = tIndex.ToString ();
 
 						// Regions 1 and 3 lie on the sides of the cross, so their tiles turn by
 						// +90 and -90 degrees.
@@ -804,7 +803,7 @@ public class BoardManager : MonoBehaviour
 				DisableRollButtonChanges ();
 
 				for (int i = 0; i < 4; i++) {
-						regionWinnerIndicator [i].gameObject.SetActive (false);
+						regionWinnerIndicator [i].SetActive (false);
 				}
 
 		}

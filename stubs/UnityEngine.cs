@@ -71,8 +71,6 @@ public class GameObject : Object
 				transform.gameObject = this;
 		}
 
-		public GameObject gameObject { get { return this; } }
-
 		public bool activeSelf { get; private set; } = true;
 
 		public void SetActive (bool value)

@@ -22,8 +22,8 @@ public class BoardTests
 				for (int i = 0; i < 4; i++)
 						Assert.Equal (24, board.regions [i].transform.childCount);
 				for (int i = 0; i < 96; i++) {
-						Assert.Equal (string.Empty + i, board.tileObjects [i].name);
-						Assert.Equal (string.Empty + i, board.tiles [i].tileLabel.text);
+						Assert.Equal (i.ToString (), board.tileObjects [i].name);
+						Assert.Equal (i.ToString (), board.tiles [i].tileLabel.text);
 				}
 				Assert.True (board.tiles [9].safeTileIndicator.activeSelf);
 				Assert.Equal (GameRules.TileStatus.Safe, board.tiles [9].tileProperty);
